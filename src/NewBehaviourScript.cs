@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NewBehaviourScript : MonoBehaviour {
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}
