@@ -43,6 +43,11 @@ public class EntryPoint : MonoBehaviour
     {
         Loader.Instance.LoadSoundControllerBundle();
         Singleton<Assets.Scripts.Controllers.SoundController>.Instance.ManualAwake();
+        if (LoadMain.startTime > 0)
+        {
+            LoadMain.completeTime = System.DateTime.Now.Ticks;
+            LoadMain.printResults();
+        }
 
         // Removing itself also ends the Escape handling below.
         Destroy(this.gameObject);

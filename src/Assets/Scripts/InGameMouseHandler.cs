@@ -114,7 +114,7 @@ namespace Assets.Scripts
 					Exchange(cell, dragCell);
 					tr.position = onDownPosition;
 
-					Singleton<Main>.Instance.CheckConnections(e:cell, self:dragCell);
+					Singleton<Main>.Instance.CheckConnections(cell, dragCell);
 				}
 			}
 

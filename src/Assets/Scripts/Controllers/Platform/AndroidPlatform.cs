@@ -15,6 +15,7 @@ namespace Assets.Scripts.Controllers.Platform
 
         public static void OnPurchaseComplete(GooglePurchase purchase)
         {
+            Views.shopViewHandler.OnPurchaseSucceededEvent(S.lots.First(lot => lot.sku == purchase.productId));
         }
 
         public override void purchaseProduct(string productId)

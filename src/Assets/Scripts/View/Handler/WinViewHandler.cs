@@ -47,6 +47,7 @@ namespace Assets.Scripts.View.Handler
             binding.SetOnClick(() => WinView.Next, Next);
             binding.SetOnClick(() => WinView.OpenLevelsView, OpenLevelsView);
             binding.SetText(() => WinView.Text, winWord);
+            PlayAnimation();
         }
 
         private const int shift = 50;
