@@ -35,7 +35,10 @@ namespace UnityEngine
         /// <summary>Where Debug.Log and print go; standard output unless the player sets it.</summary>
         public static Action<string> Output = Console.WriteLine;
 
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
+
+        /// <summary>The live scene objects, active or not, in the order they were made.</summary>
+        public static IEnumerable<GameObject> SceneObjects { get { return sceneObjects.ToList(); } }
 
         /// <summary>Takes a built tree out of the scene and keeps it for Resources.Load under a name.</summary>
         public static void RegisterPrefab(string name, GameObject root)
