@@ -75,8 +75,6 @@ namespace DG.Tweening
     {
         private readonly List<Tween> parts = new List<Tween>();
 
-        internal Sequence() { setup = () => null; }
-
         public Sequence Append(Tween tween)
         {
             DOTween.tweens.Remove(tween);
@@ -126,7 +124,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Sequence Sequence() { return Add(new Sequence(), null, 0, null); }
+        public static Sequence Sequence() { return Add(new Sequence(), null, 0, () => null); }
 
         internal static void Tick(float deltaTime)
         {
