@@ -41,12 +41,12 @@ namespace Player
         public string Run(string line)
         {
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length > 0) Execute(words[0], words.Skip(1).ToArray(), line);
+            if (words.Length > 0) Execute(words[0], words.Skip(1).ToArray());
             if (!Ended) Wait(0.3f);
             return TakeOutput();
         }
 
-        private void Execute(string command, string[] args, string line)
+        private void Execute(string command, string[] args)
         {
             switch (command)
             {
@@ -77,7 +77,7 @@ namespace Player
                     EngineHost.RunFrame(Frame, Input.mousePosition, false, false);
                     break;
                 case "select": Use<ComboBox>(args[0], combo => combo.SelectItem(int.Parse(args[1]))); break;
-                case "type": Use<InputField>(args[0], input => input.text = line.Trim().Substring(5 + args[0].Length).Trim()); break;
+                case "type": Use<InputField>(args[0], input => input.text = string.Join(" ", args.Skip(1))); break;
                 case "toggle": Use<Toggle>(args[0], toggle => toggle.isOn = !toggle.isOn); break;
                 case "call": EngineHost.Guard(() => typeof(Main).GetMethod(args[0], Type.EmptyTypes).Invoke(Main.Instance, null)); break;
                 case "wait": Wait(float.Parse(args[0], CultureInfo.InvariantCulture)); break;
