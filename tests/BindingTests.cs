@@ -13,17 +13,12 @@ public class BindingTests
         public string icon;
     }
 
-    private static T Bound<T>(GameObject go) where T : tk2dBinding, new()
-    {
-        return go.AddComponent<T>();
-    }
-
     [Fact]
     public void BindingsSetTextColourProgressAndCollider()
     {
         var go = new GameObject("Label");
         var text = go.AddComponent<Text>();
-        var textBinding = Bound<UnityUITextBinding>(go);
+        var textBinding = go.AddComponent<UnityUITextBinding>();
         textBinding.Set("Level 3");
         Assert.Equal("Level 3", text.text);
         textBinding.Set((object)null);
@@ -31,16 +26,16 @@ public class BindingTests
 
         var mesh = go.AddComponent<tk2dTextMesh>();
         var sprite = go.AddComponent<tk2dSprite>();
-        Bound<tk2dColorBinding>(go).Set((object)new Color(1, 0, 0));
+        go.AddComponent<tk2dColorBinding>().Set((object)new Color(1, 0, 0));
         Assert.Equal(0, mesh.color.g);
         Assert.Equal(0, sprite.color.b);
 
         var bar = go.AddComponent<tk2dUIProgressBar>();
-        Bound<tk2dProgressBarBinding>(go).Set((object)0.25f);
+        go.AddComponent<tk2dProgressBarBinding>().Set((object)0.25f);
         Assert.Equal(0.25f, bar.Value);
 
         var collider = go.AddComponent<BoxCollider>();
-        var colliderBinding = Bound<tk2dEnableBoxColliderBinding>(go);
+        var colliderBinding = go.AddComponent<tk2dEnableBoxColliderBinding>();
         colliderBinding.Inverted = true;
         colliderBinding.Set((object)true);
         Assert.False(collider.enabled);
@@ -52,7 +47,7 @@ public class BindingTests
     {
         var go = new GameObject("Icon");
         var sprite = go.AddComponent<tk2dSprite>();
-        var binding = Bound<tk2dSpriteBinding>(go);
+        var binding = go.AddComponent<tk2dSpriteBinding>();
         binding.Set("Star");
         Assert.Equal("Star", sprite.CurrentSprite.name);
         binding.Set("");
@@ -75,9 +70,9 @@ public class BindingTests
         var go = new GameObject("Item");
         var item = go.AddComponent<tk2dUIItem>();
         var calls = "";
-        var click = Bound<tk2dOnClickBinding>(go);
-        var down = Bound<tk2dOnDownBinding>(go);
-        var release = Bound<tk2dOnReleaseBinding>(go);
+        var click = go.AddComponent<tk2dOnClickBinding>();
+        var down = go.AddComponent<tk2dOnDownBinding>();
+        var release = go.AddComponent<tk2dOnReleaseBinding>();
         click.Set((Action)(() => calls += "old "));
         click.Set((Action)(() => calls += "click "));
         down.Set((object)(Action)(() => calls += "down "));
