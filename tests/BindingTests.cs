@@ -101,8 +101,11 @@ public class BindingTests
         items.PrefabItem = layout;
         items.IsHorizontal = true;
         items.Interval = 10;
+        items.ScrollableArea = list.AddComponent<tk2dUIScrollableArea>();
+        items.Set(new[] { new Item { caption = "old" } });
         items.Set(new[] { new Item { caption = "one" }, new Item { caption = "two" } });
 
+        Assert.Equal(220, items.ScrollableArea.ContentLength);
         Assert.Equal(2, list.transform.childCount);
         var second = list.transform.Find("1");
         Assert.Equal("two", second.Find("caption").GetComponent<Text>().text);

@@ -237,6 +237,10 @@ namespace Assets.TK2DEasyBinding.Bindings
 		public void RemoveItemBindingByItem(object item)
 		{
 	        var number = this.IndexOfItem(item);
+	        if (this.ScrollableArea != null)
+	        {
+	            this.ScrollableArea.ContentLength -= this.Side;
+	        }
 	        this.itemBindings.RemoveAt(number);
 	        this.RemoveAt(number);
             this.UpdateItemsPositions();
@@ -421,6 +425,7 @@ namespace Assets.TK2DEasyBinding.Bindings
             {
                 this.Despawner (t);
             } else {
+                t.parent = null;
                 Destroy(t.gameObject);
             }
         }
