@@ -48,6 +48,9 @@ public class DesignerTests
         Assert.StartsWith("(1, 0) End Left", Play.Cell(shown, 1, 0));
         session.Run("key Delete");
         Assert.StartsWith("(0, 0) None Right", Play.Cell(session.Run("show"), 0, 0));
+        var stripe = new GameObject("Stripe").AddComponent<tk2dSprite>();
+        stripe.transform.localEulerAngles = new Vector3(0, 0, 269.99f);
+        Assert.Equal(270, PuzzleCell.Angle(stripe));
 
         session.Run("select Canvas/Panel/SizeComboBox 4");
         Assert.Equal(9, Play.Cells(session.Run("show")).Length);

@@ -200,6 +200,10 @@ public class GameTests
         var shown = session.Run("show");
         Assert.Contains("[LevelsView]", shown);
         Assert.DoesNotContain("[BoardView]", shown);
+        Assert.EndsWith("#24", Play.Cell(shown, 3, 0));
+        Assert.EndsWith("closed", Play.Cell(shown, 0, 1));
+        session.Run("tap 0 1");
+        Assert.Contains("[LevelsView]", session.Run("show"));
     }
 
     [Fact]

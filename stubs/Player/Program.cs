@@ -1,5 +1,6 @@
 // The player: plays the engine's part. Loads a scene, runs 0.5 s of frames, then plays one
-// command a line from standard input until its end, quit or Application.Quit.
+// command a line from standard input until its end, quit or Application.Quit, and then
+// unloads the scene.
 using System;
 using System.IO;
 using UnityEngine;
@@ -26,6 +27,8 @@ namespace Player
             string line;
             while (!session.Ended && (line = Console.ReadLine()) != null)
                 Console.Write(session.Run(line));
+            EngineHost.UnloadScene();
+            Console.Write(session.TakeOutput());
             return 0;
         }
     }

@@ -329,7 +329,7 @@ namespace Assets.Scripts
 
 		public static int Angle(tk2dSprite sprite)
 		{
-			var angle = (int)sprite.transform.eulerAngles.z;
+			var angle = Mathf.RoundToInt(sprite.transform.eulerAngles.z);
 			// Angles within 10 degrees count as 0, so 3 gives 0 but 355 stays 355.
 			angle = Mathf.Abs(angle) < 10 ? 0 : angle;
 			return angle;

@@ -51,10 +51,16 @@ namespace UnityEngine
             prefabs[name] = root;
         }
 
+        /// <summary>Destroys every scene object, as the player does when it quits.</summary>
+        public static void UnloadScene()
+        {
+            foreach (var go in sceneObjects.ToList()) DestroyNow(go);
+        }
+
         /// <summary>Unloads every scene object, builds the named scene, then runs its Awake calls.</summary>
         public static void LoadScene(string name)
         {
-            foreach (var go in sceneObjects.ToList()) DestroyNow(go);
+            UnloadScene();
             invokes.Clear();
             coroutines.Clear();
             prefabs.Clear();

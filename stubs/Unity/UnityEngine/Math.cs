@@ -75,6 +75,8 @@ namespace UnityEngine
 
         public static float Max(float a, float b) { return Math.Max(a, b); }
 
+        public static int RoundToInt(float f) { return (int)Math.Round(f); }
+
         /// <summary>1 for zero or more, -1 below zero.</summary>
         public static float Sign(float f) { return f >= 0 ? 1 : -1; }
     }

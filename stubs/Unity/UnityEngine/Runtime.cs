@@ -177,11 +177,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
-    public static class AudioListener
-    {
-        public static float volume = 1;
-    }
-
     public class BoxCollider : Behaviour { }
 
     [AttributeUsage(AttributeTargets.Field)]

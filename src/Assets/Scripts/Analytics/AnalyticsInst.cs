@@ -20,6 +20,11 @@ namespace Assets.Scripts.Analytics
             }
         }
 
+        void OnDestroy()
+        {
+            Stop();
+        }
+
         void Stop()
         {
             if (googleAnalytics != null)

@@ -32,8 +32,6 @@ namespace Assets.Scripts.Controllers
             Setup();
 
             GameBgMusic = gameObject.AddComponent<AudioSource>();
-            // The clip's volume is fixed from AudioListener.volume at setup time; later listener
-            // changes are not reapplied to it.
             Set(GameBgMusic, "Danoiz_mono", 0.7f);
             UpdateMusicState();
             UpdateSoundState();
@@ -64,9 +62,9 @@ namespace Assets.Scripts.Controllers
             }
             else
             {
-                // Volume is scaled by the global listener volume, so 0.5 with a listener volume of
-                // 0.8 plays at 0.4.
-                audioSrc.PlayOneShot(clip, AudioListener.volume * volume);
+                // The global listener volume scales the output on top of this, so 0.5 with a
+                // listener volume of 0.8 plays at 0.4.
+                audioSrc.PlayOneShot(clip, volume);
             }
             
         }
@@ -90,7 +88,7 @@ namespace Assets.Scripts.Controllers
         {
             gameBgMusic.clip = sounds[clipName];
             gameBgMusic.loop = true;
-            gameBgMusic.volume = AudioListener.volume * volume;
+            gameBgMusic.volume = volume;
             gameBgMusic.playOnAwake = true;
         }
     }

@@ -70,10 +70,10 @@ namespace Assets.Scripts.View.Handler
                     var level = i + 1 + page*levelsOnPage;
                     var current = "1-"+level;
                     var prev = "1-"+(level-1);
-                    // A level is playable if it or the level before it is completed; level 1 is
-                    // always open.
-                    if (Singleton<Main>.Instance.save.completed.ContainsKey(current) || Singleton<Main>.Instance.save.completed.ContainsKey(prev)
-                        || level == 1)
+                    // A level is playable if the pack has it and it is level 1, or it or the level
+                    // before it is completed.
+                    if (level <= levelsCount && (Singleton<Main>.Instance.save.completed.ContainsKey(current) || Singleton<Main>.Instance.save.completed.ContainsKey(prev)
+                        || level == 1))
                     {
                         cell.NumberText = level.ToString();
 
@@ -86,7 +86,7 @@ namespace Assets.Scripts.View.Handler
                             cell.transform.FindChild("IsNew").gameObject.SetActive(true);
                         }
                     }
-                    else//since previous not completed - level is locked
+                    else//since previous not completed or the pack has no such level - level is locked
                     {
                         cell.transform.FindChild("IsClosed").gameObject.SetActive(true);
                         if (level < save.BiggestComplete)//also, if previous was ever completed - make sign "new" on level
