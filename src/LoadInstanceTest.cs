@@ -8,11 +8,11 @@ public class LoadInstanceTest : MonoBehaviour {
 	public GameObject prefab;
 	void Start ()
 	{
-        DateTime a = DateTime.Now;
+        DateTime start = DateTime.Now;
 		for (int i = 0; i < 100; i++)
 			Instantiate(prefab);
-	    DateTime b = DateTime.Now;
-	    print("time: " + (b - a).TotalMilliseconds);
+	    DateTime end = DateTime.Now;
+	    print("time: " + (end - start).TotalMilliseconds);
     }
 
 	void Update () {

@@ -37,7 +37,7 @@ namespace Assets.Scripts
             // Cells take shapes in enum order, one per cell in grid order; cells past the last
             // shape keep Shape.None.
             var shapesEnum = EnumUtil.GetValues<Shape>().ToList();
-            var shape = 0;
+            var shapeIndex = 0;
 
             foreach (var point in grid)
             {
@@ -55,12 +55,12 @@ namespace Assets.Scripts
                 cell.name = point.ToString();
                 cell.HighlightOn = false;
                 cell.Shape = Shape.None;
-                if (shapesEnum.Count > shape)
-                    cell.Shape = shapesEnum[shape];
+                if (shapesEnum.Count > shapeIndex)
+                    cell.Shape = shapesEnum[shapeIndex];
 
                 grid[point] = cell;
 
-                shape++;
+                shapeIndex++;
             }
 
             return grid;

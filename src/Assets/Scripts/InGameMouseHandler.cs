@@ -24,8 +24,6 @@ namespace Assets.Scripts
 
 		private RectPoint onMovePoint;
 
-		#region Working parttake
-
 		public void OnMouseDown(RectPoint point)
 		{
 			onDownPoint = point;
@@ -137,15 +135,13 @@ namespace Assets.Scripts
 		{
 			var tmpSide = selected.Side;
 			var tmpShape = selected.Shape;
-			var tmpFlag = selected.IsMirrored;
-			var tmpPuzzle = selected.jsonCell;
+			var tmpIsMirrored = selected.IsMirrored;
+			var tmpJsonCell = selected.jsonCell;
 			var tmpBg = selected.Bg;
 
 			selected.SetValues(cell);
-			cell.SetValues(tmpSide, tmpShape, tmpFlag, tmpPuzzle, tmpBg);
+			cell.SetValues(tmpSide, tmpShape, tmpIsMirrored, tmpJsonCell, tmpBg);
 		}
-
-		#endregion
 
 		public void OnRightMouseDown()
 		{

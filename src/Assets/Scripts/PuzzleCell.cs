@@ -253,8 +253,8 @@ namespace Assets.Scripts
 		/// </summary>
 		private void UpdateStripes()
 		{
-			var shape = ShapeObject;
-			var sprites = shape.GetComponentsInChildren<tk2dSprite>(true);
+			var shapeObject = ShapeObject;
+			var sprites = shapeObject.GetComponentsInChildren<tk2dSprite>(true);
 			foreach (var sprite in sprites)
 			{
 				ProcessLines(sprite);
@@ -298,14 +298,14 @@ namespace Assets.Scripts
 				sprite.SetSprite("CurvedStripeUpRight");
 			}
 
-			var spritesGreen = new CurveAnalyzer().IsCurveUpInThePuzzle(sprite);
+			var isCurveUp = new CurveAnalyzer().IsCurveUpInThePuzzle(sprite);
 
-			if (spritesGreen && sprite.CurrentSprite.name.StartsWith("CurvedStripeDownRight"))
+			if (isCurveUp && sprite.CurrentSprite.name.StartsWith("CurvedStripeDownRight"))
 			{
 				ReplaceCurvedSprite(sprite, "CurvedStripeUpRight");
 			}
 
-			if (!spritesGreen && sprite.CurrentSprite.name.StartsWith("CurvedStripeUpRight"))
+			if (!isCurveUp && sprite.CurrentSprite.name.StartsWith("CurvedStripeUpRight"))
 			{
 				ReplaceCurvedSprite(sprite, "CurvedStripeDownRight");
 			}
@@ -577,11 +577,11 @@ namespace Assets.Scripts
 		/// Writes the fields directly to avoid each setter's redraw, then redraws once and rebuilds
 		/// pins for the new shape.
 		/// </summary>
-		public void SetValues(Side tmpSide, Shape tmpShape, bool tmpFlag, JsonCell tmpPuzzle, Bg tmpBg)
+		public void SetValues(Side tmpSide, Shape tmpShape, bool tmpIsMirrored, JsonCell tmpJsonCell, Bg tmpBg)
 		{
 			side = tmpSide;
-			isMirrored = tmpFlag;
-			jsonCell = tmpPuzzle;
+			isMirrored = tmpIsMirrored;
+			jsonCell = tmpJsonCell;
 			bg = tmpBg;
 			shape = tmpShape;
 

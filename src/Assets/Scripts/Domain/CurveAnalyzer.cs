@@ -39,12 +39,12 @@ namespace Assets.Scripts.Domain
         /// </summary>
         static bool IsUp( tk2dSprite sprite )
         {
-            var parentName = sprite.CurrentSprite.name;
+            var spriteName = sprite.CurrentSprite.name;
             var angle = PuzzleCell.Angle(sprite);
             var spriteScaleX = sprite.scale.x;
             var spriteScaleY = sprite.scale.y;
 
-            if( parentName.Contains("Down") )
+            if( spriteName.Contains("Down") )
             {
               if( spriteScaleX > 0 && spriteScaleY > 0)
               {
@@ -76,7 +76,7 @@ namespace Assets.Scripts.Domain
               }
             }
             else
-            if( parentName.Contains("Up") )
+            if( spriteName.Contains("Up") )
             {
                     if( spriteScaleX > 0 && spriteScaleY > 0)
                     {

@@ -89,9 +89,9 @@ namespace Assets.Scripts.Domain
         public void IncTo60()
         {
             var list = new List<int>();
-            var list2 = new List<int>();
+            var numbersAbove11 = new List<int>();
             completed.Where(pair => GetNumber(pair) > 6).ToList().ForEach(pair => list.Add(GetNumber(pair)));
-            completed.Where(pair => GetNumber(pair) > 11).ToList().ForEach(pair => list2.Add(GetNumber(pair)));
+            completed.Where(pair => GetNumber(pair) > 11).ToList().ForEach(pair => numbersAbove11.Add(GetNumber(pair)));
 
             
             foreach (var item in list)
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Domain
 
             foreach (var item in list)
             {
-                var inc = list2.Contains(item) ? 20 : 14;
+                var inc = numbersAbove11.Contains(item) ? 20 : 14;
                 completed.Add("1-" + (item + inc), new LevelState());
             }
         }

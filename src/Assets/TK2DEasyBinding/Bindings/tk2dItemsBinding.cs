@@ -90,7 +90,7 @@ namespace Assets.TK2DEasyBinding.Bindings
 	        get { return this.MaxTotalWidth != 0 && this.IsHorizontal; }
 	    }
 
-        public float Side2
+        public float RowSide
         {
             get
             {
@@ -174,11 +174,11 @@ namespace Assets.TK2DEasyBinding.Bindings
 	        {
                 var column = i % this.MaxColumns;
                 var row = i / this.MaxColumns;
-                var part1 = side * column;
-                var part2 = this.Side2 * row;
+                var columnPart = side * column;
+                var rowPart = this.RowSide * row;
                 return this.IsHorizontal
-                        ? new Vector3(part1, -part2, zShift)
-                        : new Vector3(part2, -part1, zShift);
+                        ? new Vector3(columnPart, -rowPart, zShift)
+                        : new Vector3(rowPart, -columnPart, zShift);
 	        }
 	    }
 

@@ -10,8 +10,8 @@ namespace Assets.TK2DEasyBinding.Extensions
         public static void AdjustSizeToSquare(this tk2dBaseSprite sprite, int side)
         {
             var size = sprite.GetUntrimmedBounds().size;
-            var k = side / Mathf.Max(Mathf.Abs(size.x), Mathf.Abs(size.y));
-            sprite.scale = sprite.scale * k;
+            var factor = side / Mathf.Max(Mathf.Abs(size.x), Mathf.Abs(size.y));
+            sprite.scale = sprite.scale * factor;
         }
     }
 }

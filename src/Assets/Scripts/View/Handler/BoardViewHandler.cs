@@ -125,10 +125,10 @@ namespace Assets.Scripts.View.Handler
 
             // One blink cycle is alpha 0.3 over 0.7 s, then back to 1 over 0.7 s, looping forever
             // until it is killed.
-            var tween1 = DOTween.ToAlpha(() => msg.color, value => msg.color = value, 0.3f, 0.7f);
-            var tween2 = DOTween.ToAlpha(() => msg.color, value => msg.color = value, 1f, 0.7f);
+            var fadeOut = DOTween.ToAlpha(() => msg.color, value => msg.color = value, 0.3f, 0.7f);
+            var fadeIn = DOTween.ToAlpha(() => msg.color, value => msg.color = value, 1f, 0.7f);
 
-            var blink = DOTween.Sequence().Append(tween1).Append(tween2);
+            var blink = DOTween.Sequence().Append(fadeOut).Append(fadeIn);
             blink.SetLoops(-1);
 
             tween = blink;

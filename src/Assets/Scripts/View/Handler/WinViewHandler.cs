@@ -101,28 +101,28 @@ namespace Assets.Scripts.View.Handler
         private static void SetMoveOutAnimation(int sideSize, int cellValue, float cellPos, PuzzleCell cell, Action<Transform, float, float> action, bool inverted = false)
         {
             var border = sideSize / 2;
-            bool isFirstCondition, isSecondCondition;
+            bool isInFirstHalf, isInSecondHalf;
             // With an odd side the middle row or column stays still. For example, with width 5 the
             // border is 2, cells 0-1 go left and 3-4 go right. With width 4 the border is 2, cells
             // 0-1 go left and 2-3 go right.
             if (sideSize % 2 == 0)
             {
-                isFirstCondition = cellValue < border;
-                isSecondCondition = cellValue >= border;
+                isInFirstHalf = cellValue < border;
+                isInSecondHalf = cellValue >= border;
             }
             else
             {
-                isFirstCondition = cellValue < border;
-                isSecondCondition = cellValue > border;
+                isInFirstHalf = cellValue < border;
+                isInSecondHalf = cellValue > border;
             }
 
             var duration = inverted ? moveInDuration : moveOutDuration;
 
-            if (isFirstCondition)
+            if (isInFirstHalf)
             {
                 action(cell.transform, cellPos - shift * (inverted ? -1 : 1), duration);
             }
-            if (isSecondCondition)
+            if (isInSecondHalf)
             {
                 action(cell.transform, cellPos + shift * (inverted ? -1 : 1), duration);
             }
