@@ -764,11 +764,10 @@ public class Main : Singleton<Main>
             var cell = level.cells[cellIndex];
             PuzzleCell puzzleCell = grid[rectPoint];
             puzzleCell.jsonCell = cell;
-            var jsonCell = cell;
-            puzzleCell.Shape = jsonCell.shape;
-            puzzleCell.Side = jsonCell.side;
-            puzzleCell.Mode = jsonCell.mode;
-            puzzleCell.IsMirrored = jsonCell.isMirrored;
+            puzzleCell.Shape = cell.shape;
+            puzzleCell.Side = cell.side;
+            puzzleCell.Mode = cell.mode;
+            puzzleCell.IsMirrored = cell.isMirrored;
         }
     }
 
@@ -778,15 +777,13 @@ public class Main : Singleton<Main>
         JsonLevel level = pack.levels[loadLevel - 1];
         foreach (var rectPoint in grid)
         {
-            var cellIndex = i++;
-            var cell = level.cells[cellIndex];
+            var cell = level.cells[i++];
             PuzzleCell puzzleCell = grid[rectPoint];
             puzzleCell.jsonCell = cell;
-            var jsonCell = cell;
-            puzzleCell.Shape = jsonCell.shape;
-            puzzleCell.Side = jsonCell.side;
-            puzzleCell.Mode = jsonCell.mode;
-            puzzleCell.IsMirrored = jsonCell.isMirrored;
+            puzzleCell.Shape = cell.shape;
+            puzzleCell.Side = cell.side;
+            puzzleCell.Mode = cell.mode;
+            puzzleCell.IsMirrored = cell.isMirrored;
         }
         CheckConnections();
     }

@@ -41,8 +41,7 @@ namespace Assets.Scripts.Domain
         /// </summary>
         public PinSide Mirror()
         {
-            var p1 = Pin1;
-            return new PinSide() { Pin1 = Pin2, Pin2 = p1, PinM = PinM };
+            return new PinSide() { Pin1 = Pin2, Pin2 = Pin1, PinM = PinM };
         }
 
         public bool SameAs( PinSide pinSide )

@@ -68,7 +68,7 @@ namespace Assets.Scripts.Domain
             {
                 // Completed levels as a share of the pack, clamped to 0..100; 30 of 120 gives 25.
                 // Needs Main.Instance.pack to be loaded.
-                return (int)Mathf.Clamp((float)completed.Count / (float)Main.Instance.pack.levels.Count * 100, 0, 100);
+                return (int)Mathf.Clamp((float)completed.Count / Main.Instance.pack.levels.Count * 100, 0, 100);
             } 
         }
 

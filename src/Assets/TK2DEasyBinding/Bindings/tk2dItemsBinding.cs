@@ -74,7 +74,7 @@ namespace Assets.TK2DEasyBinding.Bindings
                 var total =  itemsCount * side;
                 
                 if (total > this.MaxTotalWidth) {
-                    return (float)this.MaxTotalWidth / (float)itemsCount;
+                    return (float)this.MaxTotalWidth / itemsCount;
                 } else {
                     return side;
                 }
