@@ -681,7 +681,7 @@ public class Main : Singleton<Main>
             // The editor bar takes 200 pixels on the left, so the usable rect is shifted by that
             // amount.
             int offset = IsEditorMode ? 200 : 0;
-            return new Rect(0 + offset, 0, tk2dCamera.Instance.nativeResolutionWidth, tk2dCamera.Instance.nativeResolutionHeight);
+            return new Rect(offset, 0, tk2dCamera.Instance.nativeResolutionWidth, tk2dCamera.Instance.nativeResolutionHeight);
         }
     }
 
